@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace DrasaDex.Models.RightClick
+{
+    public enum DimensionType
+    {
+        Inch, Cm
+    }
+    public class DimensionConverter
+    {
+        DimensionType result;
+        String text;
+
+        public DimensionConverter(String text, DimensionType result)
+        {
+            this.text = text;
+            this.result = result;
+        }
+
+        public String Convert()
+        {
+            var lw = new Dictionary<String, Decimal>()
+            {
+                {"inches",2.54m},
+                {"cm",.393701m}
+            };
+
+            // Text already in the target unit is returned unchanged.
+            if (result == DimensionType.Cm && text.Contains("cm") || result == DimensionType.Inch && text.Contains("inches"))
+            {
+                return text;
+            }
+
+            // Splitting on the x separator and the unit words leaves only the numbers; "2 x 3
+            // inches" gives "2 ", " 3 ".
+            var xsplit = text.Split(new string[] { "x", "inches", "cm" }, StringSplitOptions.RemoveEmptyEntries);
+            var items = new List<String>();
+
+            foreach (var item in lw)
+            {
+                // The unit is found ignoring case, and each number is multiplied by that unit's
+                // factor; "2 x 3 inches" to Cm gives 5.08 x 7.62 cm.
+                if (text.IndexOf(item.Key, StringComparison.CurrentCultureIgnoreCase) != -1)
+                {
+                    foreach (var content in xsplit)
+                    {
+                        var data = 0m;
+                        // A part that does not parse becomes 0 instead of failing.
+                        Decimal.TryParse(content, out data);
+                        var converted = data * item.Value;
+                        items.Add(converted.ToString());
+                    }
+                }
+            }
+
+            // Every output uses the target unit in lowercase, for example "cm" or "inch".
+            return String.Join(" x ", items) + " " + result.ToString().ToLower();
+        }
+    }
+}
