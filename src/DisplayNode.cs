@@ -1,7 +1,7 @@
 using System.IO;
 using System.Xml.Serialization;
 using Dapper;
-using AngleSharp.Parser.Html;
+using AngleSharp.Html.Parser;
 
 namespace DrasaDex
 {

@@ -29,9 +29,10 @@ namespace DrasaDex
         /// </summary>
         public static bool ParseAmount(this string amount, ref decimal amt)
         {
-            // This splits on every non-digit, non-dot run, so "$1,299.00" yields "1" and "299.00"
-            // and only the first piece is parsed. Pieces that are a lone dot or blank are dropped.
-            var parts = Regex.Split(amount, @"[^0-9\.]+").Where(c => c != "." && c.Trim() != "");
+            // Thousands separators are dropped first, so "$1,299.00" gives 1299.00; the text is then
+            // split on every other non-digit, non-dot run and only the first piece is parsed.
+            // Pieces that are a lone dot or blank are dropped.
+            var parts = Regex.Split(amount.Replace(",", ""), @"[^0-9\.]+").Where(c => c != "." && c.Trim() != "");
             if (parts.Any())
             {
                 decimal.TryParse(parts.First(), out amt);

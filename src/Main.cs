@@ -211,6 +211,8 @@ namespace DrasaDex
             {
                 var asins = val.Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries);
 
+                _cancelMoreData = false;
+
                 Task.Run(() =>
                 {
                     UpdateProgressDetail(asins.Length, 0);
@@ -450,11 +452,11 @@ namespace DrasaDex
 
         public void ProductHistory(string productid)
         {
-            if (_lastSearchRegion == Region.US)
+            if (_lastSearchRegion == DrasaDex.Region.US)
             {
                 ShowLink("https://keepa.com/#!product/1-" + productid);
             }
-            else if (_lastSearchRegion == Region.UK)
+            else if (_lastSearchRegion == DrasaDex.Region.UK)
             {
                 ShowLink("https://keepa.com/#!product/2-" + productid);
             }
@@ -484,7 +486,7 @@ namespace DrasaDex
         {
             Region reg = (Region)Enum.Parse(typeof(Region), region);
 
-            Globals.SearchForm = new SearchForm(Region.US);
+            Globals.SearchForm = new SearchForm(reg);
             Globals.SearchForm.ShowDialog(this);
         }
 

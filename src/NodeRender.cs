@@ -76,9 +76,9 @@ namespace DrasaDex
             if (allnodes != null && allnodes.Any())
             {
                 var query_f = allnodes.Where(x => x.Trim().Any()).ToList();
-                // Parents are always looked up in nodesUS, whatever the region. Dapper expands the
-                // list into an IN clause.
-                node_query = "select * from nodesUS where  nodesUS.nodeid in @ids";
+                // Parents are looked up in the region's table. Dapper expands the list into an IN
+                // clause.
+                node_query = $"select * from {tableName} where  {tableName}.nodeid in @ids";
 
                 using (var cx = new SQLiteConnection(Globals.ConnString))
                 {

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using AngleSharp.Parser.Html;
-using AngleSharp.Dom.Html;
+using AngleSharp.Html.Parser;
+using AngleSharp.Html.Dom;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
@@ -65,7 +65,7 @@ namespace DrasaDex
             var parser = new HtmlParser();
 
             var response = Globals.DownloadPage(url, InstaRequestType.Detail).ToString();
-            _doc = parser.Parse(response);
+            _doc = parser.ParseDocument(response);
 
             // SetOffers and SetDimensions fill in "not-given" defaults, but Rank and Rating can
             // stay null. The score must run last, because it reads Rating.

@@ -1,6 +1,6 @@
 using AngleSharp.Dom;
-using AngleSharp.Dom.Html;
-using AngleSharp.Parser.Html;
+using AngleSharp.Html.Dom;
+using AngleSharp.Html.Parser;
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -63,7 +63,7 @@ namespace DrasaDex.Forms
             else if (exportType == (int)ExportType.Html && !string.IsNullOrEmpty(exp1Save.FileName) && etype == ExportType.Html)
             {
                 var parser = new HtmlParser();
-                var doc = parser.Parse(html);
+                var doc = parser.ParseDocument(html);
                 // Images are replaced by a text marker so the saved HTML does not point at
                 // pictures.
                 foreach (IElement item in doc.QuerySelectorAll("#tbprodbody td img"))

@@ -1,6 +1,6 @@
 using AngleSharp.Dom;
-using AngleSharp.Dom.Html;
-using AngleSharp.Parser.Html;
+using AngleSharp.Html.Dom;
+using AngleSharp.Html.Parser;
 using CsvHelper;
 using System.IO;
 using System.Windows.Forms;
@@ -21,7 +21,7 @@ namespace DrasaDex.Models.RightClick
             // Rows count as chosen when they carry the selected class or the class of the row a
             // context menu was opened on.
             var parser = new HtmlParser();
-            var doc = parser.Parse(html);
+            var doc = parser.ParseDocument(html);
             var selectedRows = doc.QuerySelectorAll("table #tbprodbody .selected, table #tbprodbody .context-menu-active");
             // Nothing selected leaves the clipboard untouched.
             if (selectedRows.Length == 0)
@@ -70,7 +70,7 @@ namespace DrasaDex.Models.RightClick
         /// <summary>
         /// Get Product Link by Product Code and Region
         /// </summary>
-        private static string GetProductLink(string productCode, Region region)
+        internal static string GetProductLink(string productCode, Region region)
         {
             // Regions without their own case (IN, AU, FR) get the US link.
             switch (region)
@@ -111,7 +111,7 @@ namespace DrasaDex.Models.RightClick
         public static void CopySelectedProductLink(string html, Region reg)
         {
             var parser = new HtmlParser();
-            var doc = parser.Parse(html);
+            var doc = parser.ParseDocument(html);
             // Picks the second cell after the rankid cell in each chosen row, the cell that holds
             // the product code.
             var selectedRows = doc.QuerySelectorAll("table #tbprodbody .selected td.rankid + td + td, table .context-menu-active td.rankid + td + td");
@@ -136,6 +136,7 @@ namespace DrasaDex.Models.RightClick
 
                                 csv.WriteField(link);
                             }
+                            csv.Flush();
                             sw.Flush();
                             ms.Position = 0;
                             var text2 = sr.ReadToEnd();
@@ -158,7 +159,7 @@ namespace DrasaDex.Models.RightClick
             // makes Enum.Parse throw.
             var reg = (Region)System.Enum.Parse(typeof(Region), region);
             var parser = new HtmlParser();
-            var doc = parser.Parse(html);
+            var doc = parser.ParseDocument(html);
             var selectedRows = doc.QuerySelectorAll("table #tbprodbody .selected td.rankid + td + td, table .context-menu-active td.rankid + td + td");
             if (selectedRows.Length == 0)
                 return;
@@ -177,6 +178,7 @@ namespace DrasaDex.Models.RightClick
 
                                 csv.WriteField(link);
                             }
+                            csv.Flush();
                             sw.Flush();
                             ms.Position = 0;
                             var text2 = sr.ReadToEnd();
@@ -196,7 +198,7 @@ namespace DrasaDex.Models.RightClick
         public static void CopySelectedASIN(string html)
         {
             var parser = new HtmlParser();
-            var doc = parser.Parse(html);
+            var doc = parser.ParseDocument(html);
             // Unlike the other methods there is no early return; an empty selection writes nothing
             // and the empty check below skips the clipboard.
             var selectedRows = doc.QuerySelectorAll("table #tbprodbody .selected td.rankid + td + td, table .context-menu-active td.rankid + td + td");
@@ -216,6 +218,7 @@ namespace DrasaDex.Models.RightClick
                                 var text = item.TextContent.Trim();
                                 csv.WriteField(text);
                             }
+                            csv.Flush();
                             sw.Flush();
                             ms.Position = 0;
                             var text2 = sr.ReadToEnd();

@@ -20,14 +20,15 @@ namespace DrasaDex.Models.RightClick
         }
 
         /// <summary>
-        /// Finds the unit by case-insensitive substring match in dictionary order; the
-        /// single-letter "g" key matches any text containing a g, such as "kg".
+        /// Finds the unit by case-insensitive substring match in dictionary order; "kg" comes
+        /// before the single-letter "g" key, which matches any other text containing a g.
         /// </summary>
         WeightType GetWT(String text)
         {
             var lw = new Dictionary<String, WeightType>();
             lw.Add("Pounds", WeightType.Pounds);
             lw.Add("Kilogram", WeightType.KiloGrams);
+            lw.Add("kg", WeightType.KiloGrams);
             lw.Add("Ounce", WeightType.Ounce);
             lw.Add("g", WeightType.Gram);
 
