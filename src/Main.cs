@@ -42,7 +42,7 @@ namespace DrasaDex
 
         public int GetRank(int maxscore, int score)
         {
-            return maxscore - score + 1 / maxscore * 100;
+            return (maxscore - score + 1) * 100 / maxscore;
         }
 
         public async void GetProducts(string keyword, int page, string region, string node, string nodeval,string mode, bool extractMore, bool useProxy, 
@@ -58,7 +58,7 @@ namespace DrasaDex
 
             Rating rating = (Rating)Enum.Parse(typeof(Rating), ratingval);
 
-            Discount disc = Discount.All;
+            Discount disc = (Discount)Enum.Parse(typeof(Discount), discount);
 
             int limit = 200;
 
@@ -83,26 +83,31 @@ namespace DrasaDex
                 {
                     RunOnUIThread(() => { ShowWait(); });
 
-                    _products = new List<Product>();
-
-                    var ps = new ProductSearchAdvanced(keyword, 1,node,reg,mod,nodeval,extractMore,limit,useProxy,range,rating,disc);
-
-                    foreach (var p in ps.SearchProductAjax())
+                    try
                     {
-                        if (cts.IsCancellationRequested)
+                        _products = new List<Product>();
+
+                        var ps = new ProductSearchAdvanced(keyword, page,node,reg,mod,nodeval,extractMore,limit,useProxy,range,rating,disc);
+
+                        foreach (var p in ps.SearchProductAjax())
                         {
-                            break;
+                            if (cts.IsCancellationRequested)
+                            {
+                                break;
+                            }
+
+                            _products.Add(p);
+                            RenderProduct(p);
+
+                            int perecent = Globals.GetPercentage(_products.Count(), limit);
+
+                            RunOnUIThread(() => { Globals.Wait.progressBar.Value = perecent; });
                         }
-
-                        _products.Add(p);
-                        RenderProduct(p);
-
-                        int perecent = Globals.GetPercentage(_products.Count(), limit);
-
-                        RunOnUIThread(() => { Globals.Wait.progressBar.Value = perecent; });
                     }
-
-                    RunOnUIThread(() => { HideWait(); });
+                    finally
+                    {
+                        RunOnUIThread(() => { HideWait(); });
+                    }
                 }
             },cts.Token);
         }
@@ -124,7 +129,7 @@ namespace DrasaDex
 
         public void HideWait()
         {
-            Globals.Wait?.Hide();
+            Globals.Wait?.Close();
 
             wbMain.Document.InvokeScript("searchEnd");
         }
@@ -160,7 +165,7 @@ namespace DrasaDex
             if (MessageBox.Show("Do You Really Want to Clear All Data ?", "Clear", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
             {
                 var cnt = wbMain.Document.GetElementById("count");
-                _products.Clear();
+                _products = new List<Product>();
                 wbMain.Document.InvokeScript("clearRows");
                 cnt.InnerHtml = "Total Count:" + 0;
             }
@@ -292,7 +297,7 @@ namespace DrasaDex
 
         private void Main_FormClosed(object sender, FormClosedEventArgs e)
         {
-            Environment.Exit(1);
+            Environment.Exit(0);
             Application.ExitThread();
             Application.Exit();
         }

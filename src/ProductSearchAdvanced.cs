@@ -7,7 +7,7 @@ namespace DrasaDex
 {
     /// <summary>
     /// Reads the site's search result pages one after another and yields their products, filtered
-    /// by price and rating.
+    /// by price, rating and discount.
     /// </summary>
     public class ProductSearchAdvanced
     {
@@ -54,6 +54,11 @@ namespace DrasaDex
             { SearchMode.NewestArrivals, "date-desc-rank" }
         };
 
+        /// <summary>
+        /// The least percentage off the list price that each discount choice keeps.
+        /// </summary>
+        static readonly int[] LeastOff = { 0, 10, 25, 50, 70, 80, 90 };
+
         public IEnumerable<Product> SearchProductAjax()
         {
             var site = region == Region.UK ? "www.amazon.co.uk" : "www.amazon.com";
@@ -78,14 +83,16 @@ namespace DrasaDex
                 foreach (var item in items)
                 {
                     rank++;
-                    decimal stars = 0, price = 0;
+                    decimal stars = 0, price = 0, listPrice = 0;
                     decimal.TryParse(item.QuerySelector(".a-icon-alt")?.TextContent.Split(new[] { "out" }, StringSplitOptions.None)[0].Trim(), out stars);
                     var priceText = item.QuerySelector(".a-price .a-offscreen")?.TextContent.Trim() ?? string.Empty;
                     var hasPrice = priceText.ParseAmount(ref price);
+                    var hasListPrice = (item.QuerySelector(".a-price.a-text-price .a-offscreen")?.TextContent ?? string.Empty).ParseAmount(ref listPrice);
 
                     if (stars < (int)rating
                         || (range.StartPrice > 0 && (!hasPrice || price < range.StartPrice))
-                        || (range.EndPrice > 0 && (!hasPrice || price > range.EndPrice)))
+                        || (range.EndPrice > 0 && (!hasPrice || price > range.EndPrice))
+                        || (discount != Discount.All && (!hasPrice || !hasListPrice || listPrice <= 0 || (listPrice - price) * 100 / listPrice < LeastOff[(int)discount])))
                     {
                         continue;
                     }

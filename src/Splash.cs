@@ -111,6 +111,7 @@ namespace DrasaDex
             this.BackgroundImageLayout = ImageLayout.Center;
             this.ClientSize = new Size(934, 635);
             this.FormBorderStyle = FormBorderStyle.None;
+            this.Controls.Add(this.lblVariant);
             this.Icon = ((Icon)(resources.GetObject("$this.Icon")));
             this.Margin = new Padding(2);
             this.Name = "Splash";

@@ -81,6 +81,7 @@ namespace DrasaDex.Forms
 
             // Set even when the dialog was cancelled, so the form closes as OK in every case.
             DialogResult = DialogResult.OK;
+            exp1Save.Dispose();
         }
 
         /// <summary>

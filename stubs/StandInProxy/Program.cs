@@ -41,7 +41,7 @@ namespace StandInProxy
             var lines = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "catalogue.tsv"))
                 .Where(x => !x.StartsWith("#")).Select(x => x.Split('\t')).ToList();
             version = lines.First(x => x[0] == "version")[1];
-            products = lines.Where(x => x.Length == 13).ToList();
+            products = lines.Where(x => x.Length == 14).ToList();
         }
 
         /// <summary>Listens on a thread of its own and returns the port.</summary>
@@ -156,6 +156,7 @@ namespace StandInProxy
                 sb.Append("<div data-component-type=\"s-search-result\" data-asin=\"" + x[1] + "\" class=\"s-result-item\">"
                     + "<h2><a class=\"a-link-normal\" href=\"/dp/" + x[1] + "\"><span>" + WebUtility.HtmlEncode(x[2]) + "</span></a></h2>"
                     + "<span class=\"a-price\"><span class=\"a-offscreen\">" + WebUtility.HtmlEncode(x[3]) + "</span></span>"
+                    + (x[13] == "" ? "" : "<span class=\"a-price a-text-price\"><span class=\"a-offscreen\">" + x[13] + "</span></span>")
                     + "<i class=\"a-icon a-icon-star\"><span class=\"a-icon-alt\">" + x[4] + " out of 5 stars</span></i>"
                     + "<a href=\"/dp/" + x[1] + "#customerReviews\"><span class=\"a-size-base\">" + x[5] + "</span></a></div>");
             }

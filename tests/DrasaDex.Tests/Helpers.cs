@@ -73,7 +73,7 @@ namespace DrasaDex.Tests
 
         public static string Row(string cls, int rank, string asin, string weight, string dimension)
         {
-            return "<tr class=\"" + cls + "\"><td class=\"rankid\">" + rank + "</td><td>Title " + asin + "</td><td>" + asin + "</td><td>$9.99</td>"
+            return "<tr class=\"" + cls + "\"><td class=\"rankid\">" + rank + "</td><td>Title " + asin + "</td><td>\n  " + asin + "\n</td><td>$9.99</td>"
                 + "<td class=\"weight\">" + weight + "</td><td class=\"dimension\">" + dimension + "</td></tr>";
         }
     }

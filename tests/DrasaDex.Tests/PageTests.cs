@@ -60,7 +60,7 @@ namespace DrasaDex.Tests
                 UpdateDimension('B0AAAAAAA1', '25.4 x 12.7 x 5.08 cm');
                 result.row2 = [].map.call(rows()[1].cells, function (c) { return c.textContent; }).join('|');
                 setNode('Toys & Games', '101000');
-                byId('keyword').value = 'brick'; byId('region').value = 'UK'; byId('mode').value = 'PriceLowtoHigh'; byId('rating').value = 'Gt4';
+                byId('keyword').value = 'brick'; byId('region').value = 'UK'; byId('mode').value = 'PriceLowtoHigh'; byId('rating').value = 'Gt4'; byId('discount').value = 'D25';
                 byId('priceStart').value = '0'; byId('priceEnd').value = '50'; byId('extractMore').checked = true;
                 byId('btnSearch').click();
                 rows()[0].click();
@@ -85,7 +85,7 @@ namespace DrasaDex.Tests
             Assert.Equal("selected//none", (string)result["marks"]);
             Assert.Equal("true/Total Count:0", (string)result["started"]);
             Assert.Equal("false/Getting data for 1 out of 2", (string)result["end"]);
-            Assert.Equal("GetProducts;brick;1;UK;Toys & Games;101000;PriceLowtoHigh;True;False;0;50;Gt4;All | GetMoreData;B0AAAAAAA1"
+            Assert.Equal("GetProducts;brick;1;UK;Toys & Games;101000;PriceLowtoHigh;True;False;0;50;Gt4;D25 | GetMoreData;B0AAAAAAA1"
                 + " | ShowSearchForm;UK | CancelMoreData | ExportResult;TABLE | Clear | Setting | Exit | Valtevia | Training | Support | GoogleKeywordTool"
                 + " | CopySelectedItem;TABLE | CopySelectedProductLink;TABLE | CopySelectedProductReviewLink;TABLE;UK | CopySelectedProductASIN;TABLE"
                 + " | ConvertToOunce;TABLE | ConvertToPound;TABLE | ConvertToGrams;TABLE | ConvertToKiloGrams;TABLE | ConvertToInches;TABLE | ConvertToCm;TABLE"

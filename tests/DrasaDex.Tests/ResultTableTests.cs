@@ -9,7 +9,7 @@ namespace DrasaDex.Tests
     public class ResultTableTests
     {
         static readonly string Html = Site.Table(
-            Site.Row("selected", 1, "B0AAAAAAA1", "1.2 kg", "10 x 5 x 2 inches"),
+            Site.Row("selected", 1, "B0AAAAAAA1", "1.2 kg", "10 x 5 x 2 Inches"),
             Site.Row("", 2, "B0AAAAAAA2", "500 g", "20 x 10 cm"),
             Site.Row("context-menu-active", 3, "B0AAAAAAA3", "2 pounds", "20 x 10 cm"),
             Site.Row("selected", 4, "B0AAAAAAA4", "8 Ounces", "<img src=\"miss.png\">"));
@@ -31,7 +31,7 @@ namespace DrasaDex.Tests
                 copied[3] = Clipboard.GetText();
             });
 
-            Assert.Equal("1,Title B0AAAAAAA1,B0AAAAAAA1,$9.99,1.2 kg,10 x 5 x 2 inches\r\n"
+            Assert.Equal("1,Title B0AAAAAAA1,B0AAAAAAA1,$9.99,1.2 kg,10 x 5 x 2 Inches\r\n"
                 + "3,Title B0AAAAAAA3,B0AAAAAAA3,$9.99,2 pounds,20 x 10 cm\r\n"
                 + "4,Title B0AAAAAAA4,B0AAAAAAA4,$9.99,8 Ounces,\r\n", copied[0]);
             Assert.Equal("http://www.amazon.com/dp/B0AAAAAAA1,http://www.amazon.com/dp/B0AAAAAAA3,http://www.amazon.com/dp/B0AAAAAAA4", copied[1]);
@@ -56,7 +56,8 @@ namespace DrasaDex.Tests
         {
             var parts = Globals.GetDimension(Html);
 
-            Assert.Equal("10 x 5 x 2 inches", parts[0].Value);
+            Assert.Equal("10 x 5 x 2 Inches", parts[0].Value);
+            Assert.Equal("10 x 5 x 2 Inches", new DimensionConverter(parts[0].Value, DimensionType.Inch).Convert());
             Assert.Contains("miss.png", parts[2].Value);
             Assert.Equal("25.40 x 12.70 x 5.08 cm", new DimensionConverter(parts[0].Value, DimensionType.Cm).Convert());
             Assert.Equal("7.874020 x 3.937010 inch", new DimensionConverter(parts[1].Value, DimensionType.Inch).Convert());

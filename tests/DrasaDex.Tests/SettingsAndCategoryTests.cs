@@ -50,7 +50,14 @@ namespace DrasaDex.Tests
         [InlineData(Region.UK, "20")]
         public void CategorySearch_ShowsWholePathOfRegion(Region region, string id)
         {
-            var html = new SearchForm(region).SearchNodes("brick");
+            string html = null;
+            Site.Ui(() =>
+            {
+                var timer = new Timer { Interval = 100 };
+                timer.Tick += (s, e) => { timer.Stop(); html = Globals.SearchForm.SearchNodes("brick"); Globals.SearchForm.Close(); };
+                timer.Start();
+                new Main().Start(region.ToString());
+            });
 
             Assert.Equal("<ul><li><input type='checkbox' data-id='" + id + "1111' value=''/><a data-id='" + id + "1000' href=''>Toys & Games</a>>>"
                 + "<a data-id='" + id + "1100' href=''>Building Toys</a>>><a data-id='" + id + "1110' href=''>Building Sets</a>>>"

@@ -16,10 +16,10 @@ namespace DrasaDex.Tests
         }
 
         static ProductSearchAdvanced Search(string keyword, Region region, SearchMode mode, string nodeval, bool extractMore,
-            bool useProxy, decimal start, decimal end, Rating rating)
+            bool useProxy, decimal start, decimal end, Rating rating, Discount discount = Discount.All)
         {
             var range = new PriceRange { StartPrice = start, EndPrice = end };
-            return new ProductSearchAdvanced(keyword, 1, "Building Sets", region, mode, nodeval, extractMore, 200, useProxy, range, rating, Discount.All);
+            return new ProductSearchAdvanced(keyword, 1, "Building Sets", region, mode, nodeval, extractMore, 200, useProxy, range, rating, discount);
         }
 
         [Fact]
@@ -31,6 +31,9 @@ namespace DrasaDex.Tests
 
             Assert.Equal(new[] { "B0US000005", "B0US000003", "B0US000001", "B0US000002", "B0US000004" }, found.Select(p => p.ASIN));
             Assert.Equal(new[] { 1, 2, 3, 4, 5 }, found.Select(p => p.Rank));
+            var percent = new int[2];
+            Site.Ui(() => { var main = new Main(); percent[0] = main.GetRank(5, 1); percent[1] = main.GetRank(5, 4); });
+            Assert.Equal(new[] { 100, 40 }, percent);
             var first = found[0];
             Assert.Equal(new object[] { "Brick Building Set Mini Cars", "$9.99", 4.1M, 2004, "Building Sets", "www.amazon.com", Region.US },
                 new object[] { first.Title, first.SalePrice, first.Rating, first.Reviews, first.NodeName, first.Site, first.Region });
@@ -53,6 +56,10 @@ namespace DrasaDex.Tests
 
             var pricey = Search("brick building", Region.US, SearchMode.Relevance, null, false, true, 1000, 0, Rating.All).SearchProductAjax();
             Assert.Equal("B0US000004", pricey.Single().ASIN);
+
+            // 28% and 50% off the list price; 10% off and no list price are left out.
+            var off = Search("brick building", Region.US, SearchMode.Relevance, null, false, true, 0, 0, Rating.All, Discount.D25).SearchProductAjax();
+            Assert.Equal(new[] { "B0US000001", "B0US000005" }, off.Select(p => p.ASIN));
         }
 
         [Fact]

@@ -130,9 +130,7 @@ namespace DrasaDex.Models.RightClick
                             // line, separated by commas.
                             foreach (IElement item in selectedRows)
                             {
-                                // TextContent is not trimmed here, so surrounding whitespace in
-                                // the cell ends up inside the link.
-                                var link = GetProductLink(item.TextContent, reg);
+                                var link = GetProductLink(item.TextContent.Trim(), reg);
 
                                 csv.WriteField(link);
                             }
@@ -174,7 +172,7 @@ namespace DrasaDex.Models.RightClick
                         {
                             foreach (IElement item in selectedRows)
                             {
-                                var link = GetProductReviewLink(item.TextContent, reg);
+                                var link = GetProductReviewLink(item.TextContent.Trim(), reg);
 
                                 csv.WriteField(link);
                             }

@@ -23,19 +23,20 @@ namespace DrasaDex.Models.RightClick
         {
             var lw = new Dictionary<String, Decimal>()
             {
-                {"inches",2.54m},
+                {"inch",2.54m},
                 {"cm",.393701m}
             };
 
-            // Text already in the target unit is returned unchanged.
-            if (result == DimensionType.Cm && text.Contains("cm") || result == DimensionType.Inch && text.Contains("inches"))
+            // Units are matched in lowercase. Text already in the target unit is returned unchanged.
+            var lower = text.ToLowerInvariant();
+            if (result == DimensionType.Cm && lower.Contains("cm") || result == DimensionType.Inch && lower.Contains("inch"))
             {
                 return text;
             }
 
             // Splitting on the x separator and the unit words leaves only the numbers; "2 x 3
             // inches" gives "2 ", " 3 ".
-            var xsplit = text.Split(new string[] { "x", "inches", "cm" }, StringSplitOptions.RemoveEmptyEntries);
+            var xsplit = lower.Split(new string[] { "x", "inches", "inch", "cm" }, StringSplitOptions.RemoveEmptyEntries);
             var items = new List<String>();
 
             foreach (var item in lw)
