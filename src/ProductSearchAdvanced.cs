@@ -87,12 +87,13 @@ namespace DrasaDex
                     decimal.TryParse(item.QuerySelector(".a-icon-alt")?.TextContent.Split(new[] { "out" }, StringSplitOptions.None)[0].Trim(), out stars);
                     var priceText = item.QuerySelector(".a-price .a-offscreen")?.TextContent.Trim() ?? string.Empty;
                     var hasPrice = priceText.ParseAmount(ref price);
-                    var hasListPrice = (item.QuerySelector(".a-price.a-text-price .a-offscreen")?.TextContent ?? string.Empty).ParseAmount(ref listPrice);
+                    // The list price stays 0 when the item shows none.
+                    (item.QuerySelector(".a-price.a-text-price .a-offscreen")?.TextContent ?? string.Empty).ParseAmount(ref listPrice);
 
                     if (stars < (int)rating
                         || (range.StartPrice > 0 && (!hasPrice || price < range.StartPrice))
                         || (range.EndPrice > 0 && (!hasPrice || price > range.EndPrice))
-                        || (discount != Discount.All && (!hasPrice || !hasListPrice || listPrice <= 0 || (listPrice - price) * 100 / listPrice < LeastOff[(int)discount])))
+                        || (discount != Discount.All && (!hasPrice || listPrice <= 0 || (listPrice - price) * 100 / listPrice < LeastOff[(int)discount])))
                     {
                         continue;
                     }
