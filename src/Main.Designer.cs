@@ -28,7 +28,7 @@ namespace DrasaDex
             this.wbMain.ScrollBarsEnabled = false;
             this.wbMain.Size = new System.Drawing.Size(1028, 609);
             this.wbMain.TabIndex = 0;
-            this.wbMain.DocumentCompleted += new System.Windows.Forms.WebBrowserDocumentCompletedEventHandler(this.webBrowser1_DocumentCompleted);
+            this.wbMain.DocumentCompleted += new System.Windows.Forms.WebBrowserDocumentCompletedEventHandler(this.wbMain_DocumentCompleted);
             // 
             // Main
             // 

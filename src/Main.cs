@@ -23,7 +23,7 @@ namespace DrasaDex
 
         private CancellationTokenSource cts;
 
-        private object Lock = new object();
+        private object searchLock = new object();
 
         private List<Product> _products = new List<Product>();
 
@@ -79,7 +79,7 @@ namespace DrasaDex
             Task.Run(() =>
             {
                 
-                lock (Lock)
+                lock (searchLock)
                 {
                     RunOnUIThread(() => { ShowWait(); });
 
@@ -99,9 +99,9 @@ namespace DrasaDex
                             _products.Add(p);
                             RenderProduct(p);
 
-                            int perecent = Globals.GetPercentage(_products.Count(), limit);
+                            int percent = Globals.GetPercentage(_products.Count(), limit);
 
-                            RunOnUIThread(() => { Globals.Wait.progressBar.Value = perecent; });
+                            RunOnUIThread(() => { Globals.Wait.progressBar.Value = percent; });
                         }
                     }
                     finally
@@ -156,8 +156,8 @@ namespace DrasaDex
                 return;
             }
 
-            var asinString = JsonConvert.SerializeObject(prod);
-            wbMain.Document.InvokeScript("AppendProduct", new[] { asinString });
+            var productJson = JsonConvert.SerializeObject(prod);
+            wbMain.Document.InvokeScript("AppendProduct", new[] { productJson });
         }
 
         public void Clear()
@@ -203,7 +203,7 @@ namespace DrasaDex
             Globals.Setting.Show();
         }
 
-        private void webBrowser1_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
+        private void wbMain_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
 
         }
@@ -237,9 +237,9 @@ namespace DrasaDex
 
                             UpdateProgressDetail(asins.Length, j);
 
-                            var comp = new ProductDetail(asin, _lastSearchRegion);
+                            var productDetail = new ProductDetail(asin, _lastSearchRegion);
 
-                            var result = comp.GetProductDetail();
+                            var result = productDetail.GetProductDetail();
 
                             UpdateProductDetail(result);
                         }
@@ -259,9 +259,9 @@ namespace DrasaDex
                 return;
             }
 
-            string perc = string.Format("Getting data for {0} out of {1}", current, total);
+            string progressText = string.Format("Getting data for {0} out of {1}", current, total);
 
-            wbMain.Document.InvokeScript("updateProgresssInfo", new[] {perc });
+            wbMain.Document.InvokeScript("updateProgresssInfo", new[] { progressText });
         }
 
         private void UpdateProductDetail(Detail detail)
@@ -275,8 +275,8 @@ namespace DrasaDex
                 return;
             }
 
-            var sl = JsonConvert.SerializeObject(detail);
-            wbMain.Document.InvokeScript("updateDetail", new[] { sl });
+            var detailJson = JsonConvert.SerializeObject(detail);
+            wbMain.Document.InvokeScript("updateDetail", new[] { detailJson });
         }
 
         private void Main_Resize(object sender, EventArgs e)
@@ -285,7 +285,7 @@ namespace DrasaDex
             {
                 wbMain.Document.InvokeScript("FixBodyHeight");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -414,8 +414,8 @@ namespace DrasaDex
             {
                 if (!item.Value.Contains("miss.png"))
                 {
-                    DimensionConverter conveter = new DimensionConverter(item.Value, DimensionType.Inch);
-                    string resultDimension = conveter.Convert();
+                    DimensionConverter converter = new DimensionConverter(item.Value, DimensionType.Inch);
+                    string resultDimension = converter.Convert();
 
                     wbMain.Document.InvokeScript("UpdateDimension", new[] { item.Key, resultDimension });
                 }
@@ -430,8 +430,8 @@ namespace DrasaDex
             {
                 if (!item.Value.Contains("miss.png"))
                 {
-                    DimensionConverter conveter = new DimensionConverter(item.Value, DimensionType.Cm);
-                    string resultDimension = conveter.Convert();
+                    DimensionConverter converter = new DimensionConverter(item.Value, DimensionType.Cm);
+                    string resultDimension = converter.Convert();
 
                     wbMain.Document.InvokeScript("UpdateDimension", new[] { item.Key, resultDimension });
                 }
