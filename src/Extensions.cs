@@ -45,7 +45,7 @@ namespace DrasaDex
         /// Only the rating feeds the score, scaled to a percentage of five stars. For example, a
         /// rating of 4.2 gives 84. The count variable is accumulated but never read.
         /// </summary>
-        public static string OpporutinitiesScore(this Detail detail)
+        public static string OpportunitiesScore(this Detail detail)
         {
             int count = 0;
             decimal metricScore = 0;
@@ -118,11 +118,11 @@ namespace DrasaDex
         /// Returns zero for null, non-numeric or out-of-range text, so zero cannot be told apart
         /// from a failed parse.
         /// </summary>
-        public static int SafeInt(this string foo)
+        public static int SafeInt(this string text)
         {
-            int a = 0;
-            int.TryParse(foo, out a);
-            return a;
+            int number = 0;
+            int.TryParse(text, out number);
+            return number;
         }
 
         /// <summary>
@@ -137,57 +137,57 @@ namespace DrasaDex
             }
             if (mode == Modes.NewReleases)
             {
-                return System.Text.RegularExpressions.Regex.Replace(url, "Best-Sellers", "new-releases", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                return Regex.Replace(url, "Best-Sellers", "new-releases", RegexOptions.IgnoreCase);
             }
             if (mode == Modes.MoversnShakers)
             {
-                return System.Text.RegularExpressions.Regex.Replace(url, "Best-Sellers", "movers-and-shakers", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                return Regex.Replace(url, "Best-Sellers", "movers-and-shakers", RegexOptions.IgnoreCase);
             }
             if (mode == Modes.MostWishedFor)
             {
-                return System.Text.RegularExpressions.Regex.Replace(url, "Best-Sellers", "most-wished-for", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                return Regex.Replace(url, "Best-Sellers", "most-wished-for", RegexOptions.IgnoreCase);
             }
             if (mode == Modes.MostGifted)
             {
-                return System.Text.RegularExpressions.Regex.Replace(url, "Best-Sellers", "most-gifted", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                return Regex.Replace(url, "Best-Sellers", "most-gifted", RegexOptions.IgnoreCase);
             }
             return url;
         }
 
-        public static string ToModeURL(this DisplayNode url, Modes mode)
+        public static string ToModeURL(this DisplayNode node, Modes mode)
         {
 
-            if (url == null)
+            if (node == null)
             {
                 return string.Empty;
             }
 
             // Name and SearchIndex must be non-null, or this throws. Only spaces are replaced, so
             // other characters pass into the path as they are.
-            var name = url.Name.Replace(" ", "-");
-            var index = url.SearchIndex.ToLower();
+            var name = node.Name.Replace(" ", "-");
+            var index = node.SearchIndex.ToLower();
 
             if (mode == Modes.BestSeller)
             {
                 // Every URL built here targets the .com host whatever the node's region.
-                return $"https://www.amazon.com/gp/Best-Sellers-{name}/zgbs/{index}/{url.NodeId}/";
+                return $"https://www.amazon.com/gp/Best-Sellers-{name}/zgbs/{index}/{node.NodeId}/";
 
             }
             if (mode == Modes.NewReleases)
             {
-                return $"https://www.amazon.com/gp/new-releases/{index}/{url.NodeId}/ref=zg_bsnr_nav_1_fashion";
+                return $"https://www.amazon.com/gp/new-releases/{index}/{node.NodeId}/ref=zg_bsnr_nav_1_fashion";
             }
             if (mode == Modes.MoversnShakers)
             {
-                return $"https://www.amazon.com/gp/movers-and-shakers/{index}/{url.NodeId}";
+                return $"https://www.amazon.com/gp/movers-and-shakers/{index}/{node.NodeId}";
             }
             if (mode == Modes.MostWishedFor)
             {
-                return $"https://www.amazon.com/gp/most-wished-for/{index}/{url.NodeId}/ref=zg_mw_nav_e_1_e";
+                return $"https://www.amazon.com/gp/most-wished-for/{index}/{node.NodeId}/ref=zg_mw_nav_e_1_e";
             }
             if (mode == Modes.MostGifted)
             {
-                return $"https://www.amazon.com/gp/most-gifted/{index}/{url.NodeId}/ref=zg_mg_nav_m_1_m";
+                return $"https://www.amazon.com/gp/most-gifted/{index}/{node.NodeId}/ref=zg_mg_nav_m_1_m";
             }
             return string.Empty;
 

@@ -64,20 +64,20 @@ namespace DrasaDex
             };
             var parser = new HtmlParser();
 
-            var response = Globals.DownloadPage(url, InstaRequestType.Detail).ToString();
+            var response = Globals.DownloadPage(url, InstaRequestType.Detail);
             _doc = parser.ParseDocument(response);
 
             // SetOffers and SetDimensions fill in "not-given" defaults, but Rank and Rating can
             // stay null. The score must run last, because it reads Rating.
             ReadRank();
-            RatingnReview();
+            RatingAndReview();
             ShippingWeight();
-            SetRegion();
+            SetShipBy();
             SetOffers();
             SetDimensions();
 
             _detail.FBASize = "not-given";
-            _detail.Opportunites = _detail.OpporutinitiesScore();
+            _detail.Opportunites = _detail.OpportunitiesScore();
 
             return _detail;
 
@@ -88,33 +88,33 @@ namespace DrasaDex
             _detail.MainCategory = "not-given";
             bool ranksearch = false;
             // The older SalesRank layout is tried first. The detail-table layout is the fallback.
-            var q = _doc?.QuerySelector("#SalesRank ul li:first-child")?.QuerySelector("a")?.TextContent;
-            if (!string.IsNullOrEmpty(q))
+            var category = _doc?.QuerySelector("#SalesRank ul li:first-child")?.QuerySelector("a")?.TextContent;
+            if (!string.IsNullOrEmpty(category))
             {
-                _detail.MainCategory = q;
+                _detail.MainCategory = category;
 
             }
             else
             {
-                var q2 = _doc.QuerySelector(".prodDetSectionEntry:contains('Best Sellers Rank')");
-                if (q2 != null)
+                var rankEntry = _doc.QuerySelector(".prodDetSectionEntry:contains('Best Sellers Rank')");
+                if (rankEntry != null)
                 {
-                    var q3 = q2.NextElementSibling.QuerySelectorAll("span > span")?.Where(x => !(x == null || x.TextContent?.IndexOf("Top") == -1));
-                    if (q3.Any())
+                    var rankSpans = rankEntry.NextElementSibling.QuerySelectorAll("span > span")?.Where(x => !(x == null || x.TextContent?.IndexOf("Top") == -1));
+                    if (rankSpans.Any())
                     {
-                        var categoryTag = q3.FirstOrDefault().QuerySelector("a")?.TextContent;
+                        var categoryTag = rankSpans.FirstOrDefault().QuerySelector("a")?.TextContent;
 
                         _detail.MainCategory = categoryTag;
 
                         // Links are removed so that the remaining text starts with the "#N" rank.
-                        foreach (var a in q3.First().QuerySelectorAll("a"))
+                        foreach (var a in rankSpans.First().QuerySelectorAll("a"))
                         {
                             a.Remove();
                         }
 
                         // The split also breaks on "in" inside words, so only the first token is
                         // used. For example, "#1,234 in Toys" gives "1,234".
-                        var spans = q3.FirstOrDefault().TextContent.Split(new string[] { "#", "in", " ", ">" }, StringSplitOptions.RemoveEmptyEntries);
+                        var spans = rankSpans.FirstOrDefault().TextContent.Split(new string[] { "#", "in", " ", ">" }, StringSplitOptions.RemoveEmptyEntries);
                         if (spans.Any())
                         {
                             ranksearch = true;
@@ -128,15 +128,15 @@ namespace DrasaDex
             // This rank fallback runs even when the category came from the first layout.
             if (!ranksearch)
             {
-                var q3 = _doc.QuerySelector("#SalesRank ul li:first-child span:first-child")?.TextContent;
-                if (!string.IsNullOrEmpty(q3))
+                var rankText = _doc.QuerySelector("#SalesRank ul li:first-child span:first-child")?.TextContent;
+                if (!string.IsNullOrEmpty(rankText))
                 {
-                    _detail.Rank = q3.Split(new string[] { "in" }, StringSplitOptions.RemoveEmptyEntries)?[0].Replace("#", string.Empty).Trim();
+                    _detail.Rank = rankText.Split(new string[] { "in" }, StringSplitOptions.RemoveEmptyEntries)?[0].Replace("#", string.Empty).Trim();
                 }
             }
         }
 
-        void RatingnReview()
+        void RatingAndReview()
         {
             // For example, a title of "4.5 out of 5 stars" gives "4.5".
             _detail.Rating = _doc.QuerySelector("#acrPopover")?.Attributes?["title"]?.Value?.Split(new string[] { "out" }, StringSplitOptions.RemoveEmptyEntries)?[0]?.Trim();
@@ -164,11 +164,10 @@ namespace DrasaDex
 
             if (string.IsNullOrEmpty(_detail.Weight))
             {
-                var mq4 = _doc.QuerySelector(".prodDetSectionEntry:contains('Item Weight')");
-                if (mq4 != null)
+                var weightEntry = _doc.QuerySelector(".prodDetSectionEntry:contains('Item Weight')");
+                if (weightEntry != null)
                 {
-                    var mq5 = mq4.NextElementSibling.TextContent.Trim();
-                    _detail.Weight = mq5;
+                    _detail.Weight = weightEntry.NextElementSibling.TextContent.Trim();
                 }
                 else
                     _detail.Weight = "not-given";
@@ -176,7 +175,7 @@ namespace DrasaDex
 
         }
 
-        void SetRegion()
+        void SetShipBy()
         {
             switch (_region)
             {
@@ -192,12 +191,12 @@ namespace DrasaDex
 
         void SetOffers()
         {
-            var _siteOfferTag = _doc.QuerySelector("#mbc .a-size-small");
-            if (_siteOfferTag != null)
+            var offerTag = _doc.QuerySelector("#mbc .a-size-small");
+            if (offerTag != null)
             {
                 // Only text before "from" is searched, so a price that follows it is not taken as
                 // the offer count.
-                var subpart = _siteOfferTag.TextContent.Split(new string[] { "from" }, StringSplitOptions.RemoveEmptyEntries)[0];
+                var subpart = offerTag.TextContent.Split(new string[] { "from" }, StringSplitOptions.RemoveEmptyEntries)[0];
                 _detail.TotalOffers = Regex.Match(subpart, @"\d+").Value;
             }
 
@@ -213,10 +212,10 @@ namespace DrasaDex
         {
             _detail.Dimension = "not-given";
 
-            var mq7 = _doc.QuerySelector("#productDetails_detailBullets_sections1 tr:nth-child(1) td:nth-child(2)");
-            if (mq7 != null)
+            var dimensionCell = _doc.QuerySelector("#productDetails_detailBullets_sections1 tr:nth-child(1) td:nth-child(2)");
+            if (dimensionCell != null)
             {
-                _detail.Dimension = mq7.TextContent.Trim();
+                _detail.Dimension = dimensionCell.TextContent.Trim();
             }
         }
 
