@@ -63,26 +63,26 @@ namespace DrasaDex
             // Each "levelN = ''" key sorts false before true, so the deepest nodes come first.
             // Their paths then claim ancestors before shallower matches get rendered. The table
             // name is interpolated, but the keyword is bound as a parameter.
-            var node_query = $@"select * from {tableName} where {tableName}.name like '%' || @keyword || '%' order by level8 == '', level7 ='', level6 ='', level5 ='',level4 ='', level3 ='',level2 ='',level1 =''";
+            var nodeQuery = $@"select * from {tableName} where {tableName}.name like '%' || @keyword || '%' order by level8 == '', level7 ='', level6 ='', level5 ='',level4 ='', level3 ='',level2 ='',level1 =''";
 
             using (var cx = new SQLiteConnection(Globals.ConnString))
             {
-                Nodes = cx.Query<DisplayNode>(node_query, new { keyword }).ToList();
+                Nodes = cx.Query<DisplayNode>(nodeQuery, new { keyword }).ToList();
             }
 
 
             // Level columns must be non-null, or the Trim calls below throw.
-            var allnodes = Nodes.SelectMany(x => new[] { x.Level1, x.Level2, x.Level3, x.Level4, x.Level5, x.Level6, x.Level7, x.Level8 });
-            if (allnodes != null && allnodes.Any())
+            var levelIds = Nodes.SelectMany(x => new[] { x.Level1, x.Level2, x.Level3, x.Level4, x.Level5, x.Level6, x.Level7, x.Level8 });
+            if (levelIds != null && levelIds.Any())
             {
-                var query_f = allnodes.Where(x => x.Trim().Any()).ToList();
+                var parentIds = levelIds.Where(x => x.Trim().Any()).ToList();
                 // Parents are looked up in the region's table. Dapper expands the list into an IN
                 // clause.
-                node_query = $"select * from {tableName} where  {tableName}.nodeid in @ids";
+                nodeQuery = $"select * from {tableName} where  {tableName}.nodeid in @ids";
 
                 using (var cx = new SQLiteConnection(Globals.ConnString))
                 {
-                    Parents = cx.Query<DisplayNode>(node_query, new { ids = query_f }).ToList();
+                    Parents = cx.Query<DisplayNode>(nodeQuery, new { ids = parentIds }).ToList();
                 }
             }
         }
@@ -137,15 +137,15 @@ namespace DrasaDex
                     if (nd != null)
                     {
                         // Names and ids are concatenated without HTML encoding.
-                        var foo = "<a data-id='" + nd.NodeId + "' href=''>" + nd.Name + "</a>";
+                        var link = "<a data-id='" + nd.NodeId + "' href=''>" + nd.Name + "</a>";
                         // This compares by value, so a level id repeated earlier in the path would
                         // also drop its separator.
                         if (level != levels.Last())
                         {
-                            foo += ">>";
+                            link += ">>";
                         }
 
-                        sb.Append(foo);
+                        sb.Append(link);
                     }
                 }
                 sb.Append("</li>");
