@@ -55,11 +55,11 @@ namespace DrasaDex.Models.RightClick
                             // in the stream yet.
                             sw.Flush();
                             ms.Position = 0;
-                            var text2 = sr.ReadToEnd();
+                            var clipboardText = sr.ReadToEnd();
                             // Clipboard.SetText throws on an empty string, so an empty result is
                             // not copied.
-                            if (!string.IsNullOrEmpty(text2))
-                                Clipboard.SetText(text2);
+                            if (!string.IsNullOrEmpty(clipboardText))
+                                Clipboard.SetText(clipboardText);
                             return;
                         }
                     }
@@ -137,9 +137,9 @@ namespace DrasaDex.Models.RightClick
                             csv.Flush();
                             sw.Flush();
                             ms.Position = 0;
-                            var text2 = sr.ReadToEnd();
-                            if (!string.IsNullOrEmpty(text2))
-                                Clipboard.SetText(text2);
+                            var clipboardText = sr.ReadToEnd();
+                            if (!string.IsNullOrEmpty(clipboardText))
+                                Clipboard.SetText(clipboardText);
                             return;
                         }
                     }
@@ -179,9 +179,9 @@ namespace DrasaDex.Models.RightClick
                             csv.Flush();
                             sw.Flush();
                             ms.Position = 0;
-                            var text2 = sr.ReadToEnd();
-                            if (!string.IsNullOrEmpty(text2))
-                                Clipboard.SetText(text2);
+                            var clipboardText = sr.ReadToEnd();
+                            if (!string.IsNullOrEmpty(clipboardText))
+                                Clipboard.SetText(clipboardText);
                             return;
                         }
                     }
@@ -219,9 +219,9 @@ namespace DrasaDex.Models.RightClick
                             csv.Flush();
                             sw.Flush();
                             ms.Position = 0;
-                            var text2 = sr.ReadToEnd();
-                            if (!string.IsNullOrEmpty(text2))
-                                Clipboard.SetText(text2);
+                            var clipboardText = sr.ReadToEnd();
+                            if (!string.IsNullOrEmpty(clipboardText))
+                                Clipboard.SetText(clipboardText);
                             return;
                         }
                     }

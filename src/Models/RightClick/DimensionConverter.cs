@@ -10,18 +10,18 @@ namespace DrasaDex.Models.RightClick
     }
     public class DimensionConverter
     {
-        DimensionType result;
+        DimensionType target;
         String text;
 
-        public DimensionConverter(String text, DimensionType result)
+        public DimensionConverter(String text, DimensionType target)
         {
             this.text = text;
-            this.result = result;
+            this.target = target;
         }
 
         public String Convert()
         {
-            var lw = new Dictionary<String, Decimal>()
+            var factors = new Dictionary<String, Decimal>()
             {
                 {"inch",2.54m},
                 {"cm",.393701m}
@@ -29,7 +29,7 @@ namespace DrasaDex.Models.RightClick
 
             // Units are matched in lowercase. Text already in the target unit is returned unchanged.
             var lower = text.ToLowerInvariant();
-            if (result == DimensionType.Cm && lower.Contains("cm") || result == DimensionType.Inch && lower.Contains("inch"))
+            if (target == DimensionType.Cm && lower.Contains("cm") || target == DimensionType.Inch && lower.Contains("inch"))
             {
                 return text;
             }
@@ -39,7 +39,7 @@ namespace DrasaDex.Models.RightClick
             var xsplit = lower.Split(new string[] { "x", "inches", "inch", "cm" }, StringSplitOptions.RemoveEmptyEntries);
             var items = new List<String>();
 
-            foreach (var item in lw)
+            foreach (var item in factors)
             {
                 // The unit is found ignoring case, and each number is multiplied by that unit's
                 // factor; "2 x 3 inches" to Cm gives 5.08 x 7.62 cm.
@@ -57,7 +57,7 @@ namespace DrasaDex.Models.RightClick
             }
 
             // Every output uses the target unit in lowercase, for example "cm" or "inch".
-            return String.Join(" x ", items) + " " + result.ToString().ToLower();
+            return String.Join(" x ", items) + " " + target.ToString().ToLower();
         }
     }
 }

@@ -10,29 +10,29 @@ namespace DrasaDex.Models.RightClick
     }
     public class WeightConversion
     {
-        WeightType result;
+        WeightType target;
         String text;
 
-        public WeightConversion(String text, WeightType result)
+        public WeightConversion(String text, WeightType target)
         {
             this.text = text;
-            this.result = result;
+            this.target = target;
         }
 
         /// <summary>
         /// Finds the unit by case-insensitive substring match in dictionary order; "kg" comes
         /// before the single-letter "g" key, which matches any other text containing a g.
         /// </summary>
-        WeightType GetWT(String text)
+        WeightType GetWeightType(String text)
         {
-            var lw = new Dictionary<String, WeightType>();
-            lw.Add("Pounds", WeightType.Pounds);
-            lw.Add("Kilogram", WeightType.KiloGrams);
-            lw.Add("kg", WeightType.KiloGrams);
-            lw.Add("Ounce", WeightType.Ounce);
-            lw.Add("g", WeightType.Gram);
+            var units = new Dictionary<String, WeightType>();
+            units.Add("Pounds", WeightType.Pounds);
+            units.Add("Kilogram", WeightType.KiloGrams);
+            units.Add("kg", WeightType.KiloGrams);
+            units.Add("Ounce", WeightType.Ounce);
+            units.Add("g", WeightType.Gram);
 
-            foreach (var item in lw)
+            foreach (var item in units)
             {
                 if (text.IndexOf(item.Key, StringComparison.CurrentCultureIgnoreCase) != -1)
                 {
@@ -47,18 +47,18 @@ namespace DrasaDex.Models.RightClick
 
         public Decimal Convert()
         {
-            var wt = GetWT(text);
+            var unit = GetWeightType(text);
             var number = GetNumber(text);
 
             // Text with no known unit gives back the plain number.
-            if (wt == WeightType.NotSpecified)
+            if (unit == WeightType.NotSpecified)
                 return number;
-            switch (wt)
+            switch (unit)
             {
                 // Pounds factors: 1 lb = 0.453592 kg = 453.592 g = 16 oz; for example 2 lb becomes
                 // 0.907184 kg.
                 case WeightType.Pounds:
-                    switch (result)
+                    switch (target)
                     {
                         case WeightType.Pounds:
                             return number;
@@ -75,7 +75,7 @@ namespace DrasaDex.Models.RightClick
                     break;
                 // Grams factors: 1 g = 0.001 kg, about 0.035274 oz, about 0.00220462 lb.
                 case WeightType.Gram:
-                    switch (result)
+                    switch (target)
                     {
                         case WeightType.KiloGrams:
                             return number * .001m;
@@ -92,7 +92,7 @@ namespace DrasaDex.Models.RightClick
                     break;
 
                 case WeightType.KiloGrams:
-                    switch (result)
+                    switch (target)
                     {
                         case WeightType.Pounds:
                             return number * 2.20462m;
@@ -110,7 +110,7 @@ namespace DrasaDex.Models.RightClick
 
                 // Ounce factors: 1 oz = 28.3495 g and 1/16 lb, so 8 oz gives 0.5 lb.
                 case WeightType.Ounce:
-                    switch (result)
+                    switch (target)
                     {
                         case WeightType.Ounce:
                             return number;
