@@ -17,7 +17,7 @@ namespace DrasaDex.Forms
         /// <summary>
         /// Hosts the export page, whose script calls the public methods of this form.
         /// </summary>
-        private WebBrowser ExportCSVfile;
+        private WebBrowser wbExport;
 
         /// <summary>
         /// Ok Button - Export file in given format
@@ -25,42 +25,42 @@ namespace DrasaDex.Forms
         /// <param name="exportType">Export File Type like Csv =1, Text = 2</param>
         public void ExportCSV(int exportType)
         {
-            SaveFileDialog exp1Save = new SaveFileDialog();
+            SaveFileDialog saveDialog = new SaveFileDialog();
 
-            ExportType etype = (ExportType)exportType;
-            switch (etype)
+            ExportType type = (ExportType)exportType;
+            switch (type)
             {
                 case ExportType.Csv:
-                    exp1Save.Title = "Export keyword List";
-                    exp1Save.Filter = "CSV File | *.csv";
-                    exp1Save.DefaultExt = "*.csv";
-                    exp1Save.OverwritePrompt = true;
-                    exp1Save.ShowDialog(this);
+                    saveDialog.Title = "Export keyword List";
+                    saveDialog.Filter = "CSV File | *.csv";
+                    saveDialog.DefaultExt = "*.csv";
+                    saveDialog.OverwritePrompt = true;
+                    saveDialog.ShowDialog(this);
                     break;
 
                 case ExportType.Text:
-                    exp1Save.Title = "Export keyword List";
-                    exp1Save.Filter = "Text File | *.txt";
-                    exp1Save.DefaultExt = "*.txt";
-                    exp1Save.OverwritePrompt = true;
-                    exp1Save.ShowDialog(this);
+                    saveDialog.Title = "Export keyword List";
+                    saveDialog.Filter = "Text File | *.txt";
+                    saveDialog.DefaultExt = "*.txt";
+                    saveDialog.OverwritePrompt = true;
+                    saveDialog.ShowDialog(this);
                     break;
 
                 case ExportType.Html:
-                    exp1Save.Title = "Export keyword List";
-                    exp1Save.Filter = "Html File | *.html";
-                    exp1Save.DefaultExt = "*.html";
-                    exp1Save.OverwritePrompt = true;
-                    exp1Save.ShowDialog(this);
+                    saveDialog.Title = "Export keyword List";
+                    saveDialog.Filter = "Html File | *.html";
+                    saveDialog.DefaultExt = "*.html";
+                    saveDialog.OverwritePrompt = true;
+                    saveDialog.ShowDialog(this);
                     break;
             }
             // If the dialog is cancelled the file name stays empty and nothing is written; CSV and
             // text go through the shared table export.
-            if (!string.IsNullOrEmpty(exp1Save.FileName) && etype != ExportType.Html)
+            if (!string.IsNullOrEmpty(saveDialog.FileName) && type != ExportType.Html)
             {
-                Globals.ExportTable(html, exp1Save.FileName, this);
+                Globals.ExportTable(html, saveDialog.FileName, this);
             }
-            else if (exportType == (int)ExportType.Html && !string.IsNullOrEmpty(exp1Save.FileName) && etype == ExportType.Html)
+            else if (!string.IsNullOrEmpty(saveDialog.FileName) && type == ExportType.Html)
             {
                 var parser = new HtmlParser();
                 var doc = parser.ParseDocument(html);
@@ -75,13 +75,13 @@ namespace DrasaDex.Forms
                 html = doc.QuerySelector("table").OuterHtml;
                 var text = File.ReadAllText(Globals.GetFilePath("exporttemplate.html"));
                 text = text.Replace("{BODY}", html);
-                File.WriteAllText(exp1Save.FileName, text);
+                File.WriteAllText(saveDialog.FileName, text);
                 MessageBox.Show("File is saved successfully.", "Export File", MessageBoxButtons.OK);
             }
 
             // Set even when the dialog was cancelled, so the form closes as OK in every case.
             DialogResult = DialogResult.OK;
-            exp1Save.Dispose();
+            saveDialog.Dispose();
         }
 
         /// <summary>
@@ -112,25 +112,25 @@ namespace DrasaDex.Forms
         private void InitializeComponent()
         {
             var resources = new System.ComponentModel.ComponentResourceManager(typeof(ExportResult));
-            this.ExportCSVfile = new System.Windows.Forms.WebBrowser();
+            this.wbExport = new System.Windows.Forms.WebBrowser();
             this.SuspendLayout();
             //
-            // ExportCSVfile
+            // wbExport
             //
-            this.ExportCSVfile.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.ExportCSVfile.Location = new System.Drawing.Point(0, 0);
-            this.ExportCSVfile.MinimumSize = new System.Drawing.Size(20, 20);
-            this.ExportCSVfile.Name = "ExportCSVfile";
-            this.ExportCSVfile.ScrollBarsEnabled = false;
-            this.ExportCSVfile.Size = new System.Drawing.Size(403, 353);
-            this.ExportCSVfile.TabIndex = 0;
-            this.ExportCSVfile.DocumentCompleted += new System.Windows.Forms.WebBrowserDocumentCompletedEventHandler(this.ExportCSVfile_DocumentCompleted);
+            this.wbExport.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.wbExport.Location = new System.Drawing.Point(0, 0);
+            this.wbExport.MinimumSize = new System.Drawing.Size(20, 20);
+            this.wbExport.Name = "wbExport";
+            this.wbExport.ScrollBarsEnabled = false;
+            this.wbExport.Size = new System.Drawing.Size(403, 353);
+            this.wbExport.TabIndex = 0;
+            this.wbExport.DocumentCompleted += new System.Windows.Forms.WebBrowserDocumentCompletedEventHandler(this.wbExport_DocumentCompleted);
             //
             // ExportResult
             //
             this.AutoSize = true;
             this.ClientSize = new System.Drawing.Size(403, 353);
-            this.Controls.Add(this.ExportCSVfile);
+            this.Controls.Add(this.wbExport);
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "ExportResult";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
@@ -145,11 +145,11 @@ namespace DrasaDex.Forms
         /// </summary>
         private void ExportResult_Load(object sender, EventArgs e)
         {
-            ExportCSVfile.ObjectForScripting = this;
-            ExportCSVfile.Navigate(Globals.GetFilePath("exportresult.html"));
+            wbExport.ObjectForScripting = this;
+            wbExport.Navigate(Globals.GetFilePath("exportresult.html"));
         }
 
-        private void ExportCSVfile_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
+        private void wbExport_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
         }
     }
